@@ -286,7 +286,7 @@ public class GamePlayManager : MonoBehaviour {
 				TsAdsManager.InitializeAdmobInterstitial();
 				GameConstants.toggleAdCheck = 1;
 			}
-			Analytics.LogLevelComplete (GameConstants.activeLevel-1);
+			Analytics.LogLevelComplete (GameConstants.activeLevel);
 			levelCompletePanel.SetActive (true);
 			nextLevel ();
 			toggleRatePanel (true);
