@@ -47,12 +47,12 @@ public static class Example {
 			Application.LoadLevel (scene[0]);
 			break;
 		case "enter":
-			GameObject destination = SceneRunner.objects.FirstOrDefault (o => o.tag == arg && o.activeInHierarchy && o.GetComponent<DestinationPoint> () != null);
+			DestinationPoint destination = SceneRunner.behaviours.OfType<DestinationPoint> ().FirstOrDefault (p => p.gameObject.tag == arg && p.gameObject.activeInHierarchy);
 			if (destination == null) {
 				Debug.Log ("No active point tagged " + arg);
 				return;
 			}
-			destination.GetComponent<DestinationPoint> ().OnTriggerEnter (SceneRunner.objects.First (o => o.tag == "Player").GetComponent<Collider> ());
+			destination.OnTriggerEnter (SceneRunner.objects.First (o => o.tag == "Player").GetComponent<Collider> ());
 			break;
 		case "hit":
 			((GarbageTruck)find ("GarbageTruck")).OnCollisionEnter (new Collision { gameObject = SceneRunner.objects.First (o => o.name == "EnemyCar") });
