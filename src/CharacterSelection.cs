@@ -41,6 +41,14 @@ public class CharacterSelection : MonoBehaviour {
 		RequestRewardBasedVideo();
 		rewardBasedVideoAd.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;
 		rewardBasedVideoAd.OnAdRewarded += HandleRewardBasedVideoRewarded;
+		rewardBasedVideoAd.OnAdClosed += HandleRewardBasedVideoClosed;
+	}
+	// The video is a singleton that outlives this screen, so its handlers go with the screen.
+	void OnDestroy()
+	{
+		rewardBasedVideoAd.OnAdFailedToLoad -= HandleRewardBasedVideoFailedToLoad;
+		rewardBasedVideoAd.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+		rewardBasedVideoAd.OnAdClosed -= HandleRewardBasedVideoClosed;
 	}
 	private void RequestRewardBasedVideo()
 	{
@@ -79,6 +87,10 @@ public class CharacterSelection : MonoBehaviour {
 		unlockBtn.SetActive (false);
 		selectBtn.SetActive (true);
 		MonoBehaviour.print("User rewarded with: Mummy 2");
+	}
+	public void HandleRewardBasedVideoClosed(object sender, System.EventArgs args)
+	{
+		RequestRewardBasedVideo();
 	}
 	public void HandleRewardBasedVideoFailedToLoad(object sender, AdFailedToLoadEventArgs args)
 	{

@@ -211,6 +211,7 @@ public class GamePlayManager : MonoBehaviour {
 	public void gotoLevelSelection()
 	{
 		BtnSound.Play();
+		Time.timeScale = 1;
 		Application.LoadLevel("LevelSelection");
 	}
 	public void toggleRatePanel(bool val)

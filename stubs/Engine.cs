@@ -243,7 +243,9 @@ namespace UnityEngine {
 		/// <summary>Lays out the scene that Application.LoadLevel asked for.</summary>
 		public static Action<string> loadScene;
 
+		/// <summary>Unloads the scene: OnDestroy for each started behaviour, then clears it.</summary>
 		public static void Reset () {
+			behaviours.Where (b => b.started).ToList ().ForEach (b => Call (b, "OnDestroy"));
 			objects.Clear ();
 			behaviours.Clear ();
 			invokes.Clear ();

@@ -116,6 +116,7 @@ namespace GoogleMobileAds.Api {
 		public static bool noFill;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 		public event EventHandler<Reward> OnAdRewarded;
+		public event EventHandler<EventArgs> OnAdClosed;
 		bool loaded;
 
 		public void LoadAd (AdRequest request, string adUnitId) {
@@ -134,6 +135,7 @@ namespace GoogleMobileAds.Api {
 			Services.Say ("RewardBasedVideoAd.Show");
 			loaded = false;
 			OnAdRewarded?.Invoke (this, new Reward ());
+			OnAdClosed?.Invoke (this, EventArgs.Empty);
 		}
 	}
 }

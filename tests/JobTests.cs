@@ -76,8 +76,9 @@ public class JobTests {
 	// 2. Unlock truck 2 with a rewarded video
 	[Fact]
 	public void admobVideoUnlocksTruckTwo () {
-		run ("load CharacterSelection", "CharacterSelection.nextCar", "CharacterSelection.showAdmobRewardedVideo");
+		run ("load CharacterSelection", "load CharacterSelection", "CharacterSelection.nextCar", "CharacterSelection.showAdmobRewardedVideo");
 		Assert.Contains ("RewardBasedVideoAd.Show", Services.said);
+		Assert.Single (Services.said, "Analytics.LogEvent RewardedVideo UnlockVehicle 1");
 		Assert.Equal (1, PlayerPrefs.GetInt (GameConstants.turtle1));
 		Assert.True (active ("SelectButton") && !active ("LockImage") && !active ("UnlockButton"));
 	}
@@ -324,9 +325,10 @@ public class JobTests {
 	// 14. Skip a level with a rewarded video
 	[Fact]
 	public void finishedVideoSkipsTheLevel () {
-		run ("load GamePlay 5", "GamePlayManager.ShowRewardedAd");
+		run ("load GamePlay 5", "GamePlayManager.GameOver", "GamePlayManager.ShowRewardedAd");
 		Assert.Equal (6, GameConstants.activeLevel);
 		Assert.Equal ("Application.LoadLevel LevelSelection", Services.said.Last ());
+		Assert.Equal (1, Time.timeScale);
 	}
 
 	[Fact]
