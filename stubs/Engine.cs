@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine, which is not rebuilt here: only the members the scripts call, enough
-// to run them. SceneRunner is the engine's frame loop: Awake, Start, Update and Invoke.
+// to run them. SceneRunner is the engine's frame loop: Awake, Start, Update, Invoke and OnDestroy.
 using System;
 using System.Collections.Generic;
 using System.IO;
