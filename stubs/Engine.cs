@@ -14,6 +14,7 @@ namespace UnityEngine {
 		public static void Destroy (Object obj) {
 			if (obj is GameObject go) {
 				SceneRunner.objects.Remove (go);
+				SceneRunner.behaviours.Where (b => b.gameObject == go && b.started).ToList ().ForEach (b => SceneRunner.Call (b, "OnDestroy"));
 				SceneRunner.behaviours.RemoveAll (b => b.gameObject == go);
 			}
 		}
@@ -243,11 +244,9 @@ namespace UnityEngine {
 		/// <summary>Lays out the scene that Application.LoadLevel asked for.</summary>
 		public static Action<string> loadScene;
 
-		/// <summary>Unloads the scene: OnDestroy for each started behaviour, then clears it.</summary>
+		/// <summary>Unloads the scene: destroys each object, then drops the pending invokes.</summary>
 		public static void Reset () {
-			behaviours.Where (b => b.started).ToList ().ForEach (b => Call (b, "OnDestroy"));
-			objects.Clear ();
-			behaviours.Clear ();
+			objects.ToList ().ForEach (Object.Destroy);
 			invokes.Clear ();
 			pendingScene = null;
 		}
@@ -283,7 +282,7 @@ namespace UnityEngine {
 			}
 		}
 
-		static void Call (MonoBehaviour behaviour, string method) {
+		internal static void Call (MonoBehaviour behaviour, string method) {
 			behaviour.GetType ().GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke (behaviour, null);
 		}
 	}
