@@ -197,9 +197,8 @@ public class GamePlayManager : MonoBehaviour {
 		if(GameConstants.activeLevel >=  PlayerPrefs.GetInt(GameConstants.unlockedLevels,0))
 		{
 			GameConstants.activeLevel += 1;
-			int temp = GameConstants.activeLevel;
-			Debug.Log ("temp: "+temp);
-			PlayerPrefs.SetInt(GameConstants.unlockedLevels,temp);
+			Debug.Log ("unlockedLevels: "+GameConstants.activeLevel);
+			PlayerPrefs.SetInt(GameConstants.unlockedLevels,GameConstants.activeLevel);
 			PlayerPrefs.Save();	
 		}
 
