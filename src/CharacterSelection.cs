@@ -86,7 +86,7 @@ public class CharacterSelection : MonoBehaviour {
 		confirmationPanel.SetActive (false);
 		unlockBtn.SetActive (false);
 		selectBtn.SetActive (true);
-		MonoBehaviour.print("User rewarded with: Mummy 2");
+		print("User rewarded with: Mummy 2");
 	}
 	public void HandleRewardBasedVideoClosed(object sender, System.EventArgs args)
 	{
